@@ -1,5 +1,6 @@
 using UnityEngine;
 using cn.bmob.api;
+using cn.bmob.io;
 using cn.bmob.exception;
 using cn.bmob.http;
 using cn.bmob.response;

@@ -10,6 +10,9 @@ public class MMPurchase : MonoBehaviour
 	void Awake()
 	{
 		DontDestroyOnLoad(transform.gameObject);
+		paycode_list = new Hashtable();
+		foreach (MoneyGold gold in MoneyGoldConfig.Instance.money_golds)
+			paycode_list.Add(gold.id, gold.product_id);
 	}
 
     public void onMMBillingFinish(string message)

@@ -1,0 +1,7 @@
+// Stand-in for the NGUI asset's UILabel: the text shown.
+using UnityEngine;
+
+public class UILabel : MonoBehaviour
+{
+    public string text;
+}
