@@ -26,10 +26,12 @@ public class GameData
 
     public void WriteUserData()
     {
+        // Read before the file is opened for writing.
+        UserData data = UserData.Instance;
         Directory.CreateDirectory(Utils.getDataPath());
         using (FileStream stream = File.Create(UserDataPath))
         {
-            serializer.Serialize(stream, UserData.Instance);
+            serializer.Serialize(stream, data);
         }
     }
 
