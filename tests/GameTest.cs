@@ -10,7 +10,7 @@ using Xunit;
 /// Each case starts the game anew on a fresh data folder, with the game's statics cleared, and plays
 /// it through the example's scene as a user would.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected GameTest()
     {
@@ -20,6 +20,8 @@ public abstract class GameTest
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
     }
+
+    public void Dispose() => Directory.Delete(Application.persistentDataPath, true);
 
     protected static void Play(params string[] commands)
     {
