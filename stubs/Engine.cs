@@ -48,7 +48,7 @@ namespace UnityEngine
             frame = 0;
             quit = false;
             Time.timeScale = 1;
-            Time.time = Time.realtimeSinceStartup = Time.deltaTime = Time.unscaledDeltaTime = 0;
+            Time.time = Time.realtimeSinceStartup = Time.unscaledDeltaTime = 0;
             Input.down.Clear(); Input.up.Clear(); Input.pressed.Clear(); Input.axes.Clear();
             PlayerPrefs.Forget();
             Application.loadedLevelName = "";
@@ -59,9 +59,8 @@ namespace UnityEngine
         {
             frame++;
             Time.unscaledDeltaTime = FrameTime;
-            Time.deltaTime = FrameTime * Time.timeScale;
             Time.realtimeSinceStartup += FrameTime;
-            Time.time += Time.deltaTime;
+            Time.time += FrameTime * Time.timeScale;
             (Input.up, Input.down, Input.pressed) = (Input.down, Input.pressed, new HashSet<KeyCode>());
 
             foreach (AsyncOperation op in loads.Where(o => o.isDone).ToArray())

@@ -171,7 +171,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1;
-        public static float time, realtimeSinceStartup, deltaTime, unscaledDeltaTime;
+        public static float time, realtimeSinceStartup, unscaledDeltaTime;
     }
 
     public enum KeyCode
@@ -187,7 +187,6 @@ namespace UnityEngine
         internal static Dictionary<string, float> axes = new Dictionary<string, float>();
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
     }
 
@@ -243,7 +242,6 @@ namespace UnityEngine
         internal static void Forget() => prefs = null;
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void SetString(string key, string value) => Prefs[key] = value;
-        public static string GetString(string key) => Prefs.TryGetValue(key, out string v) ? v : "";
 
         public static void Save()
         {
