@@ -18,8 +18,7 @@ public abstract class UITweener : MonoBehaviour
     void Update()
     {
         factor += direction * (duration > 0 ? Time.unscaledDeltaTime / duration : 1);
-        if (style == Style.Loop && factor > 1) factor -= 1;
-        else if (style == Style.PingPong && (factor > 1 || factor < 0))
+        if (style == Style.PingPong && (factor > 1 || factor < 0))
         {
             factor = factor > 1 ? 2 - factor : -factor;
             direction = -direction;
