@@ -65,10 +65,11 @@ public class GameOver : MonoBehaviour
     }
     void Update()
     {
+        // Keys are ignored once a load has started, so repeated presses start no extra loads.
+        if (async != null) return;
+
         if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.JoystickButton1))
         {
-            // Escape and button 1 act every frame they are pressed, so repeated presses start
-            // extra loads.
             StartCoroutine(ReturnGameLevel());
         }
 
@@ -140,6 +141,8 @@ public class GameOver : MonoBehaviour
             case Func_BtnType.NextLevel_Btn:
                 break;
             case Func_BtnType.Restart_Btn:
+                // Stage 8-3 hides Next, so the focus stays on Restart.
+                if (!NGUITools.GetActive(next_level_button.gameObject)) break;
                 nowFunc_BtnType = Func_BtnType.NextLevel_Btn;
                 setNext_btnAnimate();
                 break;
@@ -259,7 +262,7 @@ public class GameOver : MonoBehaviour
     void NextLevel()
     {
         //进入下一关           
-        System.Collections.Hashtable nextLevelIdInfo = LevelConfig.Instance.getNextLevelAndSubLevelId(UserData.Instance.max_passed_level_id, UserData.Instance.max_passed_sub_level_id);
+        System.Collections.Hashtable nextLevelIdInfo = LevelConfig.Instance.getNextLevelAndSubLevelId(GameLevel.current_level_id, GameLevel.current_sub_level_id);
         GameLevel.next_level_id = (int)nextLevelIdInfo["next_level_id"];
         GameLevel.next_sub_level_id = (int)nextLevelIdInfo["next_sub_level_id"];
 

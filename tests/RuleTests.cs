@@ -20,10 +20,12 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Progress_ReplayingAnOldStageKeepsTheFurthest()
+    public void Progress_ReplayingAnOldStageKeepsTheFurthestAndNextLevelFollowsIt()
     {
         StartAt(2, 1, "click Level_1/SubLevel_1", "win");
         Assert.Equal((2, 1), (UserData.Instance.max_passed_level_id, UserData.Instance.max_passed_sub_level_id));
+        Play("wait 1", "click NextLevel", "wait 1");
+        Assert.Equal((1, 2), (GameLevel.current_level_id, GameLevel.current_sub_level_id));
     }
 
     [Fact]
@@ -106,11 +108,12 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void RoundEnd_TheLastStageHasNoNextLevel()
+    public void RoundEnd_TheLastStageHasNoNextLevelToFocus()
     {
-        StartAt(8, 2, "click Level_8/SubLevel_3", "win");
+        StartAt(8, 2, "click Level_8/SubLevel_3", "win", "key LeftArrow");
         Assert.True(Open("GameOver"));
         Assert.False(Host.Find("NextLevel"));
+        Assert.True(Host.Find("Restart").GetComponent<TweenScale>().enabled);
     }
 
     [Theory]
