@@ -196,7 +196,7 @@ public class CustomUIKeysNavigation : MonoBehaviour
 
     private void addFocusTweenScale()
     {
-        TweenScale tween = UICamera.selectedObject.AddComponent<TweenScale>() as TweenScale;
+        TweenScale tween = UICamera.selectedObject.AddComponent<TweenScale>();
         if (tween)
         {
             tween.method = UITweener.Method.Linear;

@@ -30,9 +30,9 @@ public static class Utils
 			// when no such TextAsset exists.
 			assetFile = assetFile.Replace(".xml",string.Empty);
 		}
-        TextAsset tmpTxtAsseti = (TextAsset)Resources.Load(assetFile, typeof(TextAsset));
-        if (tmpTxtAsseti == null) return null;
+        TextAsset textAsset = (TextAsset)Resources.Load(assetFile, typeof(TextAsset));
+        if (textAsset == null) return null;
 
-        return tmpTxtAsseti.text;
+        return textAsset.text;
 	}
 }
