@@ -46,11 +46,11 @@ public class MaterialFlash : MonoBehaviour
     {
         for (int i = 0; i < this.skinRender.Length; i++)
         {
-            this.skinRender[i].material.SetColor("_Color1", new Color(1f, 1f, 1f, 1f));
+            this.skinRender[i].material.SetColor("_Color1", Color.white);
         }
         for (int cnt = 0; cnt < myRender.Length; cnt++)
         {
-            this.myRender[cnt].material.SetColor("_Color1", new Color(1f, 1f, 1f, 1f));
+            this.myRender[cnt].material.SetColor("_Color1", Color.white);
         }
         yield return new WaitForSeconds(0.1f);
         for (int i = 0; i < this.skinRender.Length; i++)
